@@ -360,7 +360,8 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
         }
 
         // Ad providers whose tag is not in AdSequenceReader.usedTags are collected first and
-        // removed afterwards, so the index loop does not skip entries.
+        // removed afterwards, so the index loop does not skip entries. They are no longer queued,
+        // so asking for one queues it again.
         var compareList = new List<PMProvider>();
         for (int i = 0; i < providerToInit.Count; i++)
         {
@@ -372,6 +373,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
         
         foreach (var item in compareList)
         {
+            item.waitForInit = false;
             providerToInit.Remove(item);
         }
         
