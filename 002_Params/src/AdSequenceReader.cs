@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The tags of the ad sequence. PMProvidersManager starts no ad provider outside it until that
+/// provider is asked for.
+/// </summary>
+public static class AdSequenceReader
+{
+	public static List<string> usedTags = new List<string>();
+
+	/// <summary>
+	/// Reads PM_AD_SEQUENCE, remote over local, as tags split by ';' with empties dropped.
+	/// </summary>
+	public static void ReadSequence()
+	{
+		string sequence = PluginManager.GetRemoteParameter("PM_AD_SEQUENCE");
+		if (sequence == "")
+		{
+			sequence = PluginManager.GetLocalParameter("PM_AD_SEQUENCE");
+		}
+		usedTags = new List<string>(sequence.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GARRILIA.Testing.Counters
+{
+    public class MemoryCounter : MonoBehaviour
+    {
+    }
+}

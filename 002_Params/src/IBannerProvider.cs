@@ -1,0 +1,4 @@
+public interface IBannerProvider : IProvider
+{
+    bool IsBannerEnable { get; set; }
+}

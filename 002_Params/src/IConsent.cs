@@ -1,0 +1,4 @@
+public interface IConsent
+{
+    void ChangeConsent(bool consent);
+}

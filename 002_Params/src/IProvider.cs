@@ -1,0 +1,4 @@
+public interface IProvider
+{
+    bool IsProviderEnable { get; set; }
+}

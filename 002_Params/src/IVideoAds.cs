@@ -1,0 +1,4 @@
+public interface IVideoAds : IProvider
+{
+    bool IsVideoEnable { get; set; }
+}

@@ -1,0 +1,5 @@
+public enum PMProviderType
+{
+	ad,
+	analytics
+}
