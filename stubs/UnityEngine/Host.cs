@@ -37,15 +37,14 @@ namespace UnityEngine
             MonoBehaviour[] behaviours = Behaviours();
             foreach (MonoBehaviour behaviour in behaviours)
             {
-                if (!behaviour.started && behaviour != null)
+                if (!behaviour.started)
                 {
                     behaviour.started = true;
                     Send(behaviour, "Start");
                 }
             }
             foreach (MonoBehaviour behaviour in behaviours)
-                if (behaviour != null)
-                    Send(behaviour, "Update");
+                Send(behaviour, "Update");
             Resume(wait => wait == null || (wait is WWW && ((WWW)wait).isDone));
             foreach (MonoBehaviour behaviour in Behaviours())
                 if (behaviour.started)
@@ -79,6 +78,7 @@ namespace UnityEngine
             routines.Clear();
             pendingDestroy.Clear();
             SetPointer(Vector2.zero, false);
+            // Twice, so that the button is up in this frame and the last: no release is left over.
             Input.NextFrame(Vector2.zero, false);
             Input.NextFrame(Vector2.zero, false);
         }
