@@ -146,11 +146,6 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
         /// <summary>This object first, then its children, depth first.</summary>
         public T GetComponentInChildren<T>()
         {
