@@ -177,9 +177,44 @@ public class ListsTests : SceneTest
         BoxCollider[] colliders = list.GetComponentsInChildren<BoxCollider>();
         Assert.Equal(new Vector3(460, 118, 0), colliders[0].size);
         Assert.Equal(new Vector3(10, 118, 0), colliders[1].size);
-        Assert.Equal(new Vector3(235, 0, -0.9f), colliders[1].transform.localPosition);
-        Assert.Equal(new Vector3(-235, 0, -0.9f), colliders[2].transform.localPosition);
+        Assert.Equal(new Vector3(-235, 0, -0.9f), colliders[1].transform.localPosition);
+        Assert.Equal(new Vector3(235, 0, -0.9f), colliders[2].transform.localPosition);
         Assert.Equal(460f, list.elements[1].transform.localPosition.x);
+    }
+
+    [Fact]
+    public void EachBlockerCoversTheGapOnItsOwnSideOfAListOffCentre()
+    {
+        SlideListPMGUI list = CreateList();
+        list.transform.localPosition = new Vector3(40, 0, 0);
+        SlideListPMGUI vertical = CreateList(AlignmentPMGUI.Vertical);
+        vertical.transform.localPosition = new Vector3(0, 30, 0);
+        Host.RunFrame();
+        list.VisibleArea = new Vector2(240, 118);
+        vertical.VisibleArea = new Vector2(175, 100);
+        int blockerBegan = 0;
+        list.GetComponentsInChildren<ObserverColliderPMGUI>()[1].BeginMove += touch => blockerBegan++;
+
+        Drag(new Vector2(-200, 0), Vector2.zero, steps: 1, restFrames: 0);
+        Assert.Equal(1, blockerBegan);
+        BoxCollider[] colliders = list.GetComponentsInChildren<BoxCollider>();
+        Assert.Equal(new Vector3(-200, 0, -0.9f), colliders[1].transform.localPosition);
+        Assert.Equal(new Vector3(160, 0, -0.9f), colliders[2].transform.localPosition);
+        Assert.Equal(new Vector3(0, -120, -0.9f), vertical.GetComponentsInChildren<BoxCollider>()[1].transform.localPosition);
+    }
+
+    [Fact]
+    public void AListBoundsListWhoseItemsFitDoesNotMove()
+    {
+        SlideListPMGUI list = CreateList(snapMode: SlideListPMGUI.SnapMode.ListBounds);
+        list.visibleArea = new Vector2(300, 118);
+        list.elementMargin = 10;
+        CreateManager(list, 100, 120);
+        Host.RunFrame();
+        float start = list.parent.localPosition.x;
+
+        Drag(Vector2.zero, new Vector2(-10, 0));
+        Assert.Equal(start, list.parent.localPosition.x);
     }
 
     [Fact]
@@ -268,7 +303,7 @@ public class ListsTests : SceneTest
         SlideListPMGUI list = CreateList();
         CreateManager(list, 100, 100, 100);
         Host.RunFrame();
-        ObserverColliderPMGUI blocker = list.GetComponentsInChildren<ObserverColliderPMGUI>()[1];
+        ObserverColliderPMGUI blocker = list.GetComponentsInChildren<ObserverColliderPMGUI>()[2];
         int blockerBegan = 0;
         blocker.BeginMove += touch => blockerBegan++;
 

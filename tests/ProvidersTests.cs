@@ -18,10 +18,10 @@ public class ProvidersTests : SceneTest
     }
 
     /// <summary>Starts the plug-in as a game does; with the server, its remote parameters download.</summary>
-    private PMProvidersManager StartPlugin(bool withServer)
+    private PMProvidersManager StartPlugin(bool withServer, string wwwRoot = null)
     {
         if (withServer)
-            server = StubServer.Start(Path.Combine(AppContext.BaseDirectory, "www"));
+            server = StubServer.Start(wwwRoot ?? Path.Combine(AppContext.BaseDirectory, "www"));
         new GameObject("PlatformPluginManager").AddComponent<PlatformPluginManager>();
         return (PMProvidersManager)UnityEngine.Object.FindObjectOfType(typeof(PMProvidersManager));
     }
@@ -84,6 +84,22 @@ public class ProvidersTests : SceneTest
         List<KeyValuePair<string, float>> starts = RunAndRecordStarts(manager, 7f);
 
         Assert.Equal("", PluginManager.GetRemoteParameter("PM_PROVIDER_QUEUE"));
+        Assert.Equal(new[] { "AN", "AD1", "ST", "AD2" }, Tags(starts));
+        AssertApart(starts, 1.5f);
+    }
+
+    [Fact]
+    public void ARemoteInitTimeOfZeroOrLessKeepsTheDefaultInterval()
+    {
+        string root = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(root, "pm_remote_parameters.xml"),
+            "<parameters><PM_PROVIDER_INIT_TIME>0</PM_PROVIDER_INIT_TIME></parameters>");
+        PMProvidersManager manager = StartPlugin(withServer: true, root);
+        Consent();
+        List<KeyValuePair<string, float>> starts = RunAndRecordStarts(manager, 7f);
+        Directory.Delete(root, true);
+
+        Assert.Equal("0", PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_TIME"));
         Assert.Equal(new[] { "AN", "AD1", "ST", "AD2" }, Tags(starts));
         AssertApart(starts, 1.5f);
     }

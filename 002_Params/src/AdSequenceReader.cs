@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The tags of the ad sequence. PMProvidersManager starts no ad provider outside it until that
-/// provider is asked for.
+/// The tags of the ad sequence. PMProvidersManager queues no on_idle ad provider outside it until
+/// that provider is asked for; on_start ad providers start whether they are in it or not.
 /// </summary>
 public static class AdSequenceReader
 {

@@ -158,7 +158,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
         if (PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_TIME") != "") {
             float value;
             if (float.TryParse(PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_TIME"), out value)) {
-                if (timeOfPluginsInit > 0f) {
+                if (value > 0f) {
                     timeOfPluginsInit = value;
                 }
             }

@@ -495,10 +495,10 @@ public class SlideListPMGUI : MonoBehaviour
                 {
                     ListElementPMGUI firstElement = this.elements[0];
                     ListElementPMGUI lastElement = this.elements[elements.Count - 1];
-                    // Centre distance plus both full sizes. Example: centres 0 and 120 with sizes
-                    // 40 give 200, which moves in a 175 area.
+                    // Centre distance plus both half sizes, outer edge to outer edge. Example:
+                    // centres 0 and 120 with sizes 40 give 160, which does not move in a 175 area.
                     float movementRange = Mathf.Abs(elements[0].transform.localPosition[intAlignment] - elements[elements.Count - 1].transform.localPosition[intAlignment]) +
-                        firstElement.Size[intAlignment] + lastElement.Size[intAlignment];
+                        firstElement.Size[intAlignment] / 2 + lastElement.Size[intAlignment] / 2;
                     
                     this.hasEnoughElementsForMovement = (movementRange > this.VisibleArea[intAlignment]);
                 }else{
@@ -728,10 +728,8 @@ public class SlideListPMGUI : MonoBehaviour
         this.blockingColliders[0].size = sizeOne;
         this.blockingColliders[1].size = sizeTwo;
 
-        int modifier = 1;
-        // Vertical flips which side blocker 0 goes to.
-        if(this.alignment == AlignmentPMGUI.Vertical)
-            modifier = -1;
+        // Blocker 0 takes the left or lower gap, so it goes on the negative side on both axes.
+        int modifier = -1;
 
         Vector3 offset = Vector3.zero;
         // Moves the blockers 0.9 further along negative z than the list itself.
