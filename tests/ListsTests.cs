@@ -90,6 +90,8 @@ public class ListsTests : SceneTest
         Assert.Equal(0f, list.parent.localPosition.x);
         Drag(new Vector2(20, 0), new Vector2(-300, 0), steps: 10, restFrames: 0);
         Assert.Equal(-175f, list.parent.localPosition.x);
+        Drag(new Vector2(20, 0), Vector2.zero, steps: 0, restFrames: 0);
+        Assert.Equal(-175f, list.parent.localPosition.x);
         Drag(new Vector2(20, 0), new Vector2(-20, 0), steps: 1, restFrames: 0);
         Assert.Equal(-350f, list.parent.localPosition.x);
         Drag(new Vector2(20, 0), new Vector2(-20, 0), steps: 1, restFrames: 0);

@@ -110,10 +110,11 @@ public class ResourcesTests : SceneTest
         PMResourcesManager.TryLoadResourceFromPath("icon", "PMII_1");
         PMResourcesManager.TryLoadResourceFromPath("missing", "PMII_none");
         PMResourcesManager.TryLoadResourceFromUrl(PMResourceType.bubbles, "banner", FileUrl("www/PMMGB_1.png"));
+        PMResourcesManager.TryLoadResourceFromUrl(PMResourceType.bubbles, "banner", FileUrl("www/PMMGB_1.png"));
         PMResourcesManager.TryLoadResourceFromUrl("bad", FileUrl("www/none.png"));
         Host.RunFrame();
 
-        Assert.Equal(new[] { "loaded resources icon", "failed missing", "loaded bubbles banner", "url failed bad" }, events);
+        Assert.Equal(new[] { "loaded resources icon", "failed missing", "loaded bubbles banner", "loaded bubbles banner", "url failed bad" }, events);
         Texture2D icon = PMResourcesManager.GetResource("icon");
         Assert.Equal(new[] { 64, 64 }, new[] { icon.width, icon.height });
         Texture2D banner = PMResourcesManager.GetResource(PMResourceType.bubbles, "banner");
@@ -128,6 +129,7 @@ public class ResourcesTests : SceneTest
     [Fact]
     public void ClearingDestroysDownloadsKeepsAssetsAndKeepsTheTypesApart()
     {
+        PMResourcesManager.ClearResources();
         PMResourcesManager.TryLoadResourceFromPath("icon", "PMII_1");
         PMResourcesManager.TryLoadResourceFromUrl("download", FileUrl("www/PMMGB_1.png"));
         PMResourcesManager.TryLoadResourceFromUrl(PMResourceType.bubbles, "download", FileUrl("www/PMMGB_1.png"));

@@ -166,6 +166,10 @@ public class ProvidersTests : SceneTest
         manager.ExcludeProvider("ST");
         Assert.Null(manager["ST"]);
         Assert.Empty(RunAndRecordStarts(manager, 2f));
+
+        Assert.Null(manager["VID"]);
+        manager.ExcludeProvider("VID");
+        Assert.Empty(RunAndRecordStarts(manager, 2f));
     }
 
     [Fact]

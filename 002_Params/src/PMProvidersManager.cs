@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 using UnityEngine;
@@ -157,7 +158,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
 
         if (PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_TIME") != "") {
             float value;
-            if (float.TryParse(PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_TIME"), out value)) {
+            if (float.TryParse(PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_TIME"), NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
                 if (value > 0f) {
                     timeOfPluginsInit = value;
                 }
@@ -166,7 +167,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
 
 
         // A remote queue overrides the local one. Entries are tags separated by ';' with empties
-        // dropped, so "A;;B" gives [A, B].
+        // and repeats dropped, so "A;;B;A" gives [A, B].
         string queue = null;
         if (PluginManager.GetRemoteParameter("PM_PROVIDER_QUEUE") != "")
         {
@@ -178,7 +179,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
         }
         if (queue != null)
         {
-            providersQueue = new List<string>(queue.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
+            providersQueue = new List<string>(queue.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Distinct());
         }
         else
         {
@@ -404,15 +405,19 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
     /// <summary>
     /// Only one instance runs, guarded by isInitializatorOn. Each pass waits for the end of the
     /// frame. It starts at most one provider, and only outside showStart, with consents ready and
-    /// the interval elapsed. on_start entries go first.
+    /// the interval elapsed. on_start entries go first. An entry excluded during the wait is not
+    /// started.
     /// </summary>
     IEnumerator PluginsInitializator()
     {
         isInitializatorOn = true;
         float FPS = 27f;
+        float remoteFPS;
 
-        if (PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_FPS") != "")
-            float.TryParse(PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_FPS"), out FPS);
+        // A value that does not parse keeps the default.
+        if (PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_FPS") != "" &&
+            float.TryParse(PluginManager.GetRemoteParameter("PM_PROVIDER_INIT_FPS"), NumberStyles.Float, CultureInfo.InvariantCulture, out remoteFPS))
+            FPS = remoteFPS;
 
         while (providerToInit.Count > 0 || providerToInitOnStart.Count > 0)
         {
@@ -438,7 +443,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
                                 ppm.InitProvider(providerToInitOnStart[0].tag, providerToInitOnStart[0]);
                                 providerToInitOnStart.RemoveAt(0);
                             }
-                            else
+                            else if (providerToInit.Count > 0)
                             {
                                 ppm.InitProvider(providerToInit[0].tag, providerToInit[0]);
                                 providerToInit.RemoveAt(0);
@@ -456,7 +461,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
                                 ppm.InitProvider(providerToInitOnStart[0].tag, providerToInitOnStart[0]);
                                 providerToInitOnStart.RemoveAt(0);
                             }
-                            else
+                            else if (providerToInit.Count > 0)
                             {
                                 ppm.InitProvider(providerToInit[0].tag, providerToInit[0]);
                                 providerToInit.RemoveAt(0);

@@ -31,7 +31,7 @@ public class PMResourcesManager : MonoBehaviour {
 
 	/// <summary>
 	/// Created lazily on first access and parented under the PlatformPluginManager if one is found.
-	/// The maps are created lazily by the single-tag methods.
+	/// The maps are created lazily by the methods that use them.
 	/// </summary>
 	public static PMResourcesManager Instance {
 		get {
@@ -159,11 +159,11 @@ public class PMResourcesManager : MonoBehaviour {
 		}
 	}
 
-	/// <summary>
-	/// resources must already exist, for example after any single-tag lookup. This method does not
-	/// create it.
-	/// </summary>
 	private void clearStandardResources() {
+		if (resources == null) {
+			resources = new Dictionary<string, Texture2D>();
+		}
+
 		foreach(var res in resources){
 			if(!resourcesFromAssets.Contains(res.Value)){
 				Destroy(res.Value);
@@ -175,6 +175,10 @@ public class PMResourcesManager : MonoBehaviour {
 	}
 
 	private void clearBubbleResources() {
+		if (bubbleIcons == null) {
+			bubbleIcons = new Dictionary<string, Texture2D>();
+		}
+
 		foreach(var res in bubbleIcons) {
 			if(!resourcesFromAssets.Contains(res.Value)){
 				Destroy(res.Value);
@@ -283,16 +287,19 @@ public class PMResourcesManager : MonoBehaviour {
 		yield return url_iconSource;
 
 		// An empty error means success. A failure raises FailToLoadUrlPMResourceEvent, and nothing
-		// is cached.
+		// is cached. A tag that another request cached meanwhile keeps that texture, as a cached
+		// tag does, and this one is not taken from the request.
 		if (url_iconSource.isDone && string.IsNullOrEmpty(url_iconSource.error))
 		{
 			switch (type)
 			{
 			case PMResourceType.bubbles:
-				bubbleIcons.Add(tag, url_iconSource.texture);
+				if (!bubbleIcons.ContainsKey(tag))
+					bubbleIcons.Add(tag, url_iconSource.texture);
 				break;
 			case PMResourceType.resources:
-				resources.Add(tag, url_iconSource.texture);
+				if (!resources.ContainsKey(tag))
+					resources.Add(tag, url_iconSource.texture);
 				break;
 			}
 			OnResourcesLoaded(type, tag);
@@ -302,5 +309,6 @@ public class PMResourcesManager : MonoBehaviour {
 			Debug.LogWarning("WARNING PMResourcesManager : problem with connections");
 			OnFailToLoadUrlResource(type, tag);
 		}
+		url_iconSource.Dispose();
 	}
 }

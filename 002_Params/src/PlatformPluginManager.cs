@@ -39,6 +39,7 @@ public class PlatformPluginManager : MonoBehaviour
 				PluginManager.remoteParameters = PluginManager.ParseParameters(remoteParameters.text);
 			else
 				Debug.LogWarning("PlatformPluginManager : remote parameters not loaded: " + remoteParameters.error);
+			remoteParameters.Dispose();
 		}
 		AdSequenceReader.ReadSequence();
 		providersManager.PluginManagerIsStarted();

@@ -47,7 +47,7 @@ public class SlideListPMGUI : MonoBehaviour
 
     public List<ListElementPMGUI> elements = new List<ListElementPMGUI>();
     /// <summary>
-    /// Gates all three touch handlers and is recomputed on every AddElement.
+    /// Gates all three touch handlers and is recomputed on every AddElement and ClearList.
     /// </summary>
     private bool hasEnoughElementsForMovement = true; //we don't move them if there is not enough elements for a meaningfull movement
 
@@ -242,8 +242,9 @@ public class SlideListPMGUI : MonoBehaviour
             return;
 
         // Resets the timestamp so the first Moving delta is not divided by the time since the
-        // previous gesture.
+        // previous gesture, and the velocity so a tap without moves does not flick.
         previousRealTime = Time.realtimeSinceStartup;
+        fingerVelocity = 0;
 
         isMoving = true;
         // Kept so that a flick moves one page from where the drag began, not from where it ended.
@@ -629,9 +630,11 @@ public class SlideListPMGUI : MonoBehaviour
             // Destroy takes effect at the end of the frame, so the objects still exist until then.
             Destroy(ListElementPMGUI.gameObject);
         }
-        // Position returns to 0; the movement bounds are left as they were.
+        // Position returns to 0 and the empty list stops moving; the movement bounds are left as
+        // they were until the next AddElement.
         desiredPosition[intAlignment] = currentPosition[intAlignment] = 0;
         elements.Clear();
+        this.SetMovementBlock();
         this.MoveElements();
         OnListCleared();
     }

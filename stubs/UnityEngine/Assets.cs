@@ -87,10 +87,10 @@ namespace UnityEngine
     /// Reads file:// and http:// URLs for real. The request completes in the constructor, so a
     /// coroutine that yields it resumes on the next frame.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient client = new HttpClient();
-        private readonly byte[] bytes;
+        private byte[] bytes;
 
         public bool isDone { get; private set; }
         /// <summary>Empty on success.</summary>
@@ -122,6 +122,12 @@ namespace UnityEngine
                 error = e.Message;
             }
             isDone = true;
+        }
+
+        /// <summary>Releases the downloaded bytes.</summary>
+        public void Dispose()
+        {
+            bytes = null;
         }
     }
 }
