@@ -70,27 +70,27 @@ public class GridListManagerPMGUI : ListManagerPMGUI
 
         GridPMGUI grid;
 
-        int gCount = 1;
-        int itemsMax = 0;
+        int gridCount = 1;
+        int itemIndex = 0;
         // One grid per page until every item is placed, each wrapped as a list element.
-        while (itemsMax < this.listElementsTmp.Length)
+        while (itemIndex < this.listElementsTmp.Length)
         {           
-            grid = this.CreateGrid(this.GetGridSize(), firstBounds, "grid" + gCount);
+            grid = this.CreateGrid(this.GetGridSize(), firstBounds, "grid" + gridCount);
             // Without this exit, a zero-capacity grid would make the loop run forever.
             if (grid.GridCapacity == 0)
             {
                 Debug.LogWarning("List size too small, set it bigger");
                 break;
             }
-            gCount++;
+            gridCount++;
             int i = 0;
 
             // Fills up to capacity. Ten items at capacity 4 give grids of 4, 4 and 2.
-            while (i < grid.GridCapacity && itemsMax < this.listElementsTmp.Length)
+            while (i < grid.GridCapacity && itemIndex < this.listElementsTmp.Length)
             {
-                grid.AddElement(this.listElementsTmp[itemsMax]);
+                grid.AddElement(this.listElementsTmp[itemIndex]);
                 i++;
-                itemsMax++;
+                itemIndex++;
             }
             // Added after filling, so the element measures its bounds with its items already in
             // place.

@@ -18,7 +18,7 @@ public class GridPMGUI : MonoBehaviour {
     public float depthElementOffset = -0.1f;
 
     /// <summary>
-    /// The gird slots.
+    /// The grid slots.
     /// </summary>
     private Vector3[,] gridSlots;
 
@@ -105,7 +105,7 @@ public class GridPMGUI : MonoBehaviour {
     #region Methods Private
 
     /// <summary>
-    /// Calculates the gird slots using the elementMargin, gridMaxBounds and GridCellSize.
+    /// Calculates the grid slots using the elementMargin, gridMaxBounds and GridCellSize.
     /// </summary>
     private void CalculateGridSlots()
     {
@@ -203,16 +203,16 @@ public class GridPMGUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Gets the gird coordinates.
+    /// Gets the grid coordinates.
     /// </summary>
-    /// <returns>The gird coordinates.</returns>
+    /// <returns>The grid coordinates.</returns>
     /// <param name="elementId">Element identifier.</param>
     private int[] GetGridCoordinates(int elementId)
     {
         // Row-major mapping. With 4 columns, index 6 gives row 1, column 2, i.e. slot [2,1].
-        int t = elementId / this.gridSlots.GetLength(0);
-        int u = elementId - (t * this.gridSlots.GetLength(0));
-        return new int[]{u, t};
+        int row = elementId / this.gridSlots.GetLength(0);
+        int column = elementId - (row * this.gridSlots.GetLength(0));
+        return new int[]{column, row};
     }
     #endregion
 }

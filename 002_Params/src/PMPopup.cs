@@ -83,20 +83,20 @@ public class PMPopup : MonoBehaviour
 			bigPopup = false;
 		}
 		
-		float wwidth, wheight;
+		float width, height;
 		
 		if (bigPopup) {
-			wwidth = 600;
-			wheight = 300;
+			width = 600;
+			height = 300;
 			popupSkin = (GUISkin)Resources.Load ("PluginManager/NativeIOS7Skin/NativeIOS7Skin_retina");	
 			
 		} else {
-			wwidth = 300;
-			wheight = 150;
+			width = 300;
+			height = 150;
 			popupSkin = (GUISkin)Resources.Load ("PluginManager/NativeIOS7Skin/NativeIOS7Skin");
 		}
 		
-		PreparePopupRects (wwidth, wheight);
+		PreparePopupRects (width, height);
 	}
 	
 	private void PreparePopupRects(float width, float height) {
@@ -119,9 +119,9 @@ public class PMPopup : MonoBehaviour
 		buttonRects[1] = new Rect(centerX + gap/2, box.y +  height*0.7f - gap, width/2 - gap*1.5f, height*0.3f);
 		
 		// For the small popup this is 102 - 30 - 6 = 66.
-		float labelHeght = buttonRects[0].y - box.y - height*0.2f - 2*gap ;
+		float labelHeight = buttonRects[0].y - box.y - height*0.2f - 2*gap ;
 		
-		label = new Rect(box.x + gap, box.y + height*0.2f, width - gap, labelHeght );
+		label = new Rect(box.x + gap, box.y + height*0.2f, width - gap, labelHeight );
 		
 	}
 

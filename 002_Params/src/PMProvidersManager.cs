@@ -33,7 +33,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
     /// </summary>
     private float timeOfPluginsInit = 1.5f;
 
-    float lastPluginInitialzation;
+    float lastPluginInitialization;
 
     bool isInitializatorOn;
 
@@ -60,7 +60,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
 
         var memCountGO = new GameObject("MemCounter", typeof(MemoryCounter));
         memCountGO.transform.parent = transform;
-        lastPluginInitialzation = Time.realtimeSinceStartup;
+        lastPluginInitialization = Time.realtimeSinceStartup;
         LoadProvidersData();
     }
 
@@ -102,7 +102,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
             {
                 if(providersData.ContainsKey(providerTag))
                 {
-                    PutNewPorivderToWaitingList(providersData[providerTag]);
+                    PutNewProviderToWaitingList(providersData[providerTag]);
                     if (!isInitializatorOn)
                         StartCoroutine(PluginsInitializator());
                 }
@@ -121,7 +121,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
         {
             if (providersData.ContainsKey(providerTag))
             {
-                PutNewPorivderToWaitingList(providersData[providerTag]);
+                PutNewProviderToWaitingList(providersData[providerTag]);
                 if (!isInitializatorOn)
                     StartCoroutine(PluginsInitializator());
             }
@@ -197,7 +197,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
                 }
                 else if (provider.Value.priority == PMProviderPriority.on_idle)
                 {
-                    PutNewPorivderToWaitingList(provider.Value);
+                    PutNewProviderToWaitingList(provider.Value);
                 }
             }
         }
@@ -310,7 +310,7 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
     /// never entries are skipped. on_idle entries go to the front and on_demand entries to the
     /// back. Entries already marked waitForInit are ignored, which keeps tags unique in the list.
     /// </summary>
-    void PutNewPorivderToWaitingList(PMProvider provider)
+    void PutNewProviderToWaitingList(PMProvider provider)
     {
         if (providerToInit == null)
             providerToInit = new List<PMProvider>();
@@ -425,11 +425,11 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
             yield return new WaitForEndOfFrame();
             if (PluginManager.GetGameState() != PluginManagerState.showStart &&
                 ConsentManager.Instance.ConsentsReady &&
-                Time.realtimeSinceStartup - lastPluginInitialzation > timeOfPluginsInit)
+                Time.realtimeSinceStartup - lastPluginInitialization > timeOfPluginsInit)
             {
                 // The timer resets even if the FPS check then fails, so the next attempt waits
                 // another full interval.
-                lastPluginInitialzation = Time.realtimeSinceStartup;
+                lastPluginInitialization = Time.realtimeSinceStartup;
                 // Without an FPSCounter instance nothing starts, and the loop keeps polling.
                 if (FPSCounter.Instance != null)
                 {

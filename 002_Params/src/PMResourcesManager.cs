@@ -280,26 +280,26 @@ public class PMResourcesManager : MonoBehaviour {
 	private IEnumerator LoadResource(PMResourceType type, string tag, string url)
 	{
 		
-		WWW url_iconSource = new WWW(url);
+		WWW iconSource = new WWW(url);
 		if (PMLogger.DEBUG) {
 			PMLogger.Log("DOwnload icon=" + url);
 		}
-		yield return url_iconSource;
+		yield return iconSource;
 
 		// An empty error means success. A failure raises FailToLoadUrlPMResourceEvent, and nothing
 		// is cached. A tag that another request cached meanwhile keeps that texture, as a cached
 		// tag does, and this one is not taken from the request.
-		if (url_iconSource.isDone && string.IsNullOrEmpty(url_iconSource.error))
+		if (iconSource.isDone && string.IsNullOrEmpty(iconSource.error))
 		{
 			switch (type)
 			{
 			case PMResourceType.bubbles:
 				if (!bubbleIcons.ContainsKey(tag))
-					bubbleIcons.Add(tag, url_iconSource.texture);
+					bubbleIcons.Add(tag, iconSource.texture);
 				break;
 			case PMResourceType.resources:
 				if (!resources.ContainsKey(tag))
-					resources.Add(tag, url_iconSource.texture);
+					resources.Add(tag, iconSource.texture);
 				break;
 			}
 			OnResourcesLoaded(type, tag);
@@ -309,6 +309,6 @@ public class PMResourcesManager : MonoBehaviour {
 			Debug.LogWarning("WARNING PMResourcesManager : problem with connections");
 			OnFailToLoadUrlResource(type, tag);
 		}
-		url_iconSource.Dispose();
+		iconSource.Dispose();
 	}
 }

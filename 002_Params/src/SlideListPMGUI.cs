@@ -162,11 +162,11 @@ public class SlideListPMGUI : MonoBehaviour
     }
 
     public event System.Action<ListElementPMGUI> ElementAdded;
-    private void OnElementAdded(ListElementPMGUI ListElementPMGUI)
+    private void OnElementAdded(ListElementPMGUI element)
     {
         if (ElementAdded != null)
         {
-            ElementAdded(ListElementPMGUI);
+            ElementAdded(element);
         }
     }
 
@@ -559,7 +559,7 @@ public class SlideListPMGUI : MonoBehaviour
         // The element takes the list's layer so its colliders share the list's layer.
         UtilPMGUI.MoveToLayer(element.transform, gameObject.layer);
         // Drags that start on the element's own observer colliders also move the list.
-        this.SetUpelementsColliders(element);
+        this.SetUpElementsColliders(element);
 
         // Every add jumps the list back to its start end without animation.
         this.ResetSliderPlacement();
@@ -625,10 +625,10 @@ public class SlideListPMGUI : MonoBehaviour
     /// </summary>
     public void ClearList()
     {
-        foreach (ListElementPMGUI ListElementPMGUI in elements)
+        foreach (ListElementPMGUI element in elements)
         {
             // Destroy takes effect at the end of the frame, so the objects still exist until then.
-            Destroy(ListElementPMGUI.gameObject);
+            Destroy(element.gameObject);
         }
         // Position returns to 0 and the empty list stops moving; the movement bounds are left as
         // they were until the next AddElement.
@@ -645,7 +645,7 @@ public class SlideListPMGUI : MonoBehaviour
     /// Setup the  elements colliders.
     /// </summary>
     /// <param name="element">Element.</param>
-    private void SetUpelementsColliders(ListElementPMGUI element)
+    private void SetUpElementsColliders(ListElementPMGUI element)
     {
         ObserverColliderPMGUI[] childObjs = element.GetComponentsInChildren<ObserverColliderPMGUI>();
 
@@ -690,14 +690,14 @@ public class SlideListPMGUI : MonoBehaviour
         {
             // Each blocker carries its own observer collider to catch touches outside the visible
             // area; none is subscribed to this list's handlers.
-            GameObject cObj = new GameObject("CollisionBlocker" + (i + 1), new System.Type[] {typeof(BoxCollider), typeof(ObserverColliderPMGUI)});
-            cObj.layer = gameObject.layer;
-            cObj.transform.parent = parent;
-            cObj.transform.localPosition = Vector3.zero;
-            cObj.transform.localRotation = Quaternion.identity;
-            cObj.transform.localScale = Vector3.one;
+            GameObject blockerObject = new GameObject("CollisionBlocker" + (i + 1), new System.Type[] {typeof(BoxCollider), typeof(ObserverColliderPMGUI)});
+            blockerObject.layer = gameObject.layer;
+            blockerObject.transform.parent = parent;
+            blockerObject.transform.localPosition = Vector3.zero;
+            blockerObject.transform.localRotation = Quaternion.identity;
+            blockerObject.transform.localScale = Vector3.one;
 
-            this.blockingColliders[i] = cObj.GetComponent<BoxCollider>();
+            this.blockingColliders[i] = blockerObject.GetComponent<BoxCollider>();
         }
     }
 
@@ -715,17 +715,17 @@ public class SlideListPMGUI : MonoBehaviour
         // Gap from the screen edge to the area edge, taking localPosition as an offset from the
         // screen centre. Example: half-size 160, x 10, area 175 gives a left gap of 82.5 and a
         // right gap of 62.5.
-        float blockSizeLeftRight = camSize + this.transform.localPosition[this.intAlignment] - VisibleArea[this.intAlignment]/2;//left
-        float blockSizeRightDown = camSize - this.transform.localPosition[this.intAlignment] - VisibleArea[this.intAlignment]/2; //right
+        float blockSizeLeftDown = camSize + this.transform.localPosition[this.intAlignment] - VisibleArea[this.intAlignment]/2;//left
+        float blockSizeRightUp = camSize - this.transform.localPosition[this.intAlignment] - VisibleArea[this.intAlignment]/2; //right
 
         // The other axis index, 1 for 0 and 0 for 1.
         int notIntAlignment = (this.intAlignment + 1 ) % 2;
         Vector3 sizeOne = new Vector3();
-        sizeOne[this.intAlignment] = blockSizeLeftRight;
+        sizeOne[this.intAlignment] = blockSizeLeftDown;
         // Blockers span only the visible area's extent on the other axis.
         sizeOne[notIntAlignment] = VisibleArea[notIntAlignment];
         Vector3 sizeTwo = new Vector3();
-        sizeTwo[this.intAlignment] = blockSizeRightDown;
+        sizeTwo[this.intAlignment] = blockSizeRightUp;
         sizeTwo[notIntAlignment] = VisibleArea[notIntAlignment];
 
         this.blockingColliders[0].size = sizeOne;
@@ -811,10 +811,10 @@ public class SlideListPMGUI : MonoBehaviour
     private void CreateParent()
     {
         // Only this child moves when sliding; this object, its collider and the blockers stay put.
-        GameObject parent_obj = new GameObject("Parent");
-        parent_obj.transform.parent = this.transform;
-        parent_obj.transform.localPosition = Vector3.zero;
-        parent = parent_obj.transform;
+        GameObject parentObject = new GameObject("Parent");
+        parentObject.transform.parent = this.transform;
+        parentObject.transform.localPosition = Vector3.zero;
+        parent = parentObject.transform;
     }
     #endregion
 }
