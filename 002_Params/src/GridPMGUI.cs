@@ -25,7 +25,6 @@ public class GridPMGUI : MonoBehaviour {
     private List<GameObject> boundElements = new List<GameObject>();
 
     private Bounds gridMaxBounds = new Bounds(Vector3.zero, Vector3.zero);
-    private Bounds currentBounds;
 
     // Used to track when bounds should be recalcualted
     private Vector3 lastPosition;

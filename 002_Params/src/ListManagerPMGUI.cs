@@ -68,7 +68,7 @@ public class ListManagerPMGUI : MonoBehaviour
     /// <returns>The list size to screen.</returns>
     /// <param name="listSize">List size.</param>
     protected virtual Vector2 MatchListSizeToScreen(Vector2 listSize){
-        float ratio = (float)Screen.width / (float)Screen.height;
+        float ratio = (float)Screen.width / Screen.height;
         // Screen width in world units minus the margins. Half-size 160 at 16:9 gives 568.9; a
         // margin of 10 leaves 548.9.
         listSize.x = DragObserverPMGUI.Instance.Cam.orthographicSize * ratio * 2 - this.widthMargin * 2;

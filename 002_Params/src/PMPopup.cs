@@ -42,7 +42,6 @@ public class PMPopup : MonoBehaviour
 	private GUISkin popupSkin;
 	private Rect box;
 	private Rect label;
-	private Rect icon;
 	private Rect[] buttonRects;
 	private PopupParams popupParams;
 

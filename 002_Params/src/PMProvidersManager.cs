@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 
 using UnityEngine;
-using GARRILIA;
 using GARRILIA.Testing.Counters;
 
 /// <summary>

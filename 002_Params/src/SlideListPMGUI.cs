@@ -415,15 +415,12 @@ public class SlideListPMGUI : MonoBehaviour
 
 
     private void ClampPositionToPage(){
-        string msg = "";
         if (!ClampPositionToBounds())
         {
             // Without a flick, the list rounds to the nearest page.
             int indexOffset = CalculateCurrentElement();
-            msg += fingerVelocity + "_____";
             if (Mathf.Abs(fingerVelocity) > changeFingerVelocity)
             {
-                msg += startingFocusedElement + ":" + (int)Mathf.Sign(fingerVelocity) + "___";
                 indexOffset = startingFocusedElement + (int)Mathf.Sign(fingerVelocity);
                 int fingerVelocityGlobalAlignment = (int)Mathf.Sign((-intDirection));
                 // The index is flipped positive, clamped to 0..Count-1 and flipped back. With
@@ -434,7 +431,6 @@ public class SlideListPMGUI : MonoBehaviour
 
             // Example: page -3 with a width of 175 gives a target of -525.
             desiredPosition[intAlignment] = indexOffset * visibleArea[intAlignment];
-            msg += startingFocusedElement + "--->" + indexOffset;
         }				
     }
 
@@ -686,7 +682,7 @@ public class SlideListPMGUI : MonoBehaviour
         // Exactly two blockers, one on each side along the list's axis.
         this.blockingColliders = new BoxCollider[2];
         // sides
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < this.blockingColliders.Length; i++)
         {
             // Each blocker carries its own observer collider to catch touches outside the visible
             // area; none is subscribed to this list's handlers.
@@ -710,7 +706,7 @@ public class SlideListPMGUI : MonoBehaviour
         // ratio, it gives half the width.
         float camSize = DragObserverPMGUI.Instance.Cam.orthographicSize;
         if(this.alignment == AlignmentPMGUI.Horizontal){
-            camSize *= (float)Screen.width / (float)Screen.height;
+            camSize *= (float)Screen.width / Screen.height;
         }
         // Gap from the screen edge to the area edge, taking localPosition as an offset from the
         // screen centre. Example: half-size 160, x 10, area 175 gives a left gap of 82.5 and a
