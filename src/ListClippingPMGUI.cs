@@ -15,7 +15,7 @@ public class ListClippingPMGUI : MonoBehaviour
     private string shaderPropertyName = "_ClipRect"; //reference to the appropriate shader property
     public Material[] elementMaterials; //materials to update
     public SlideListPMGUI list;
-    private Vector4 lastVector;
+    private Vector4 lastClipRect;
 
     void Update() {
         try
@@ -23,9 +23,9 @@ public class ListClippingPMGUI : MonoBehaviour
             Vector4 clipRect = this.CalculateRect();
             // Pushes only on change. The materials are shared, so every renderer using them gets
             // the new rect.
-            if(clipRect != lastVector)
+            if(clipRect != lastClipRect)
             {
-                this.lastVector = clipRect;
+                this.lastClipRect = clipRect;
                 for (int i = 0; i < this.elementMaterials.Length; i++)
                 {
                     this.elementMaterials[i].SetVector(this.shaderPropertyName, clipRect);

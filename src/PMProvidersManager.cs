@@ -362,16 +362,16 @@ public class PMProvidersManager : MonoBehaviour, IEnumerable
         // Ad providers whose tag is not in AdSequenceReader.usedTags are collected first and
         // removed afterwards, so the index loop does not skip entries. They are no longer queued,
         // so asking for one queues it again.
-        var compareList = new List<PMProvider>();
+        var outsideSequence = new List<PMProvider>();
         for (int i = 0; i < providerToInit.Count; i++)
         {
             if (!AdSequenceReader.usedTags.Contains(providerToInit[i].tag) && providerToInit[i].type == PMProviderType.ad)
             {              
-                compareList.Add(providerToInit[i]);                
+                outsideSequence.Add(providerToInit[i]);                
             }
         }
         
-        foreach (var item in compareList)
+        foreach (var item in outsideSequence)
         {
             item.waitForInit = false;
             providerToInit.Remove(item);
